@@ -79,7 +79,7 @@ public class S过关 : UIScene
     protected override void InternalEvent(Entry e)
     {
         base.InternalEvent(e);
-        if (e.IPlatform.Platform == EPlatform.PC)
+        if (e.IPlatform.Platform == EPlatform.Win)
         {
             if (e.INPUT.Keyboard.IsClick(PCKeys.A))
             {

@@ -5,9 +5,6 @@ using System.Text;
 using System.Diagnostics;
 using EntryEngine;
 using EntryEngine.Serialize;
-using EntryEngine.Collections;
-using EntryEngine.Network;
-using EntryEngine.Network.PackClass;
 using EntryEngine.UI;
 using System.IO;
 
@@ -49,11 +46,11 @@ public class S开始游戏:UIScene
         // Label
         L关卡名.Name = "L关卡名";
         ((UIElement)L关卡名).Clip = new RECT{ X = 72, Y = 369.7496F, Width = 0, Height = 0, };
-        ((UIElement)L关卡名).Pivot = EPivot.MidLeft;
+        ((UIElement)L关卡名).Pivot = EPivot.MiddleLeft;
         ((Button)L关卡名).UIText = new UIText();
         ((Button)L关卡名).UIText.Text = "关卡0";
         ((Button)L关卡名).UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
-        ((Button)L关卡名).UIText.TextAlignment = EPivot.MidLeft;
+        ((Button)L关卡名).UIText.TextAlignment = EPivot.MiddleLeft;
         ((Button)L关卡名).UIText.TextShader = null;
         ((Button)L关卡名).UIText.Stroke = null;
         ((Button)L关卡名).UIText.Padding.X = 0;
@@ -65,11 +62,11 @@ public class S开始游戏:UIScene
         // Label
         L经过时间.Name = "L经过时间";
         ((UIElement)L经过时间).Clip = new RECT{ X = 839, Y = 363.2496F, Width = 0, Height = 0, };
-        ((UIElement)L经过时间).Pivot = EPivot.MidRight;
+        ((UIElement)L经过时间).Pivot = EPivot.MiddleRight;
         ((Button)L经过时间).UIText = new UIText();
         ((Button)L经过时间).UIText.Text = "00:00:00";
         ((Button)L经过时间).UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
-        ((Button)L经过时间).UIText.TextAlignment = EPivot.MidRight;
+        ((Button)L经过时间).UIText.TextAlignment = EPivot.MiddleRight;
         ((Button)L经过时间).UIText.TextShader = null;
         ((Button)L经过时间).UIText.Stroke = null;
         ((Button)L经过时间).UIText.Padding.X = 0;

@@ -4,10 +4,6 @@ using System.Linq;
 using EntryEngine;
 using EntryEngine.UI;
 using EntryEngine.Serialize;
-using EntryEngine.Network;
-using EntryEngine.UI.Components;
-using EntryEngine.Collection;
-using EntryEngine.Collection.Graphs;
 
 public class S选关 : EntryEngine.UI.UIScene
 {
@@ -64,7 +60,7 @@ public class S选关 : EntryEngine.UI.UIScene
         	Width = 0,
         	Height = 0,
         };
-        L总星数.Pivot = EPivot.MIDDLERIGHT;
+        L总星数.Pivot = EPivot.MiddleRight;
         L总星数.UIText = new EntryEngine.UI.UIText();
         L总星数.UIText.Text = "00000";
         L总星数.UIText.FontColor = new COLOR {
@@ -73,7 +69,7 @@ public class S选关 : EntryEngine.UI.UIScene
         	R = 255,
         	A = 255
         };
-        L总星数.UIText.TextAlignment = EPivot.MIDDLERIGHT;
+        L总星数.UIText.TextAlignment = EPivot.MiddleRight;
         L总星数.UIText.TextShader = null;
         L总星数.UIText.Stroke = null;
         L总星数.UIText.Padding.X = 0;
@@ -110,7 +106,7 @@ public class S选关 : EntryEngine.UI.UIScene
         	R = 255,
         	A = 255
         };
-        CB音效.UIText.TextAlignment = EPivot.MIDDLERIGHT;
+        CB音效.UIText.TextAlignment = EPivot.MiddleRight;
         CB音效.UIText.TextShader = null;
         CB音效.UIText.Stroke = null;
         CB音效.UIText.Padding.X = 0;
