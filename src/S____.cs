@@ -238,8 +238,7 @@ public class S开始游戏:UIScene
             }
         }
         var dialog = Entry.Instance.ShowDialogScene<S过关>(EState.SHOWSCENEFLASE);
-        if (_ID == 200)
-            dialog.TB下一关.Visible = false;
+        dialog.TB下一关.Visible = _ID != 200;
 
         bool isNew = false;
         OutGameLog log = null;

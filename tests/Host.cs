@@ -13,7 +13,6 @@ class Host : IDisposable
 {
     public Entry Entry = new Entry();
     public StringWriter Log = new StringWriter();
-    List<string> written = new List<string> { SHome._GameFile };
     VECTOR2 position;
     bool left;
 
@@ -29,12 +28,18 @@ class Host : IDisposable
         }
         __AUDIO.Mute = false;
         Console.SetOut(Log);
+        Restart();
+    }
+    public void Restart()
+    {
         Entry.ShowMainScene(new MAIN());
         Frames(10);
     }
+    /// <summary>takes away the save file and the levels that the test wrote</summary>
     public void Dispose()
     {
-        foreach (var file in written)
+        File.Delete(SHome._GameFile);
+        foreach (var file in Directory.GetFiles("Stages").Where(f => Path.GetFileName(f) != "1.bin"))
             File.Delete(file);
     }
     public T Scene<T>() where T : UIScene
@@ -47,12 +52,33 @@ class Host : IDisposable
     {
         return Scene<SHome>().S场景.childs.Contains(scene);
     }
-    /// <summary>writes Stages/N.bin, taken away when the test ends</summary>
-    public void WriteStage(int id, Level level)
+    public static void WriteStage(int id, Level level)
     {
-        written.Add(string.Format("Stages/{0}.bin", id));
-        File.WriteAllBytes(written.Last(), ByteWriter.Serialize(level));
+        File.WriteAllBytes(string.Format("Stages/{0}.bin", id), ByteWriter.Serialize(level));
     }
+    public static Level ReadStage(int id)
+    {
+        return ByteReader.Deserialize<Level>(File.ReadAllBytes(string.Format("Stages/{0}.bin", id)));
+    }
+    public static Level OnlyMain()
+    {
+        return new Level { Blocks = { new Block { IsMain = true, Weight = 2, Y = 2 } } };
+    }
+    /// <summary>a 3-long block at column 2 holds the main block; a 2-long one on row 5 stops its way down</summary>
+    public static Level Puzzle()
+    {
+        var level = OnlyMain();
+        level.Blocks.Add(new Block { IsVerticle = true, Weight = 3, X = 2 });
+        level.Blocks.Add(new Block { Weight = 2, X = 1, Y = 5 });
+        return level;
+    }
+    /// <summary>the main block dragged out to the right</summary>
+    public void Win()
+    {
+        Drag(Cell(0, 2), Cell(5, 2));
+    }
+    public S过关 Dialog { get { return Scene<S过关>(); } }
+    public bool DialogShown { get { return Entry.scenes.Contains(Dialog) && Dialog.State == EState.SHOWSCENEFLASE; } }
     /// <summary>opens a level as a tap on its card does</summary>
     public S开始游戏 Open(int id)
     {
