@@ -1,6 +1,5 @@
 // Test helper: starts the game as the host example does (Entry, the Content folder, MAIN) and drives its frames and input.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EntryEngine;
@@ -48,6 +47,10 @@ class Host : IDisposable
     }
     public S选关 LevelSelect { get { return Scene<S选关>(); } }
     public S开始游戏 Game { get { return Scene<S开始游戏>(); } }
+    public S关卡 Card(int id)
+    {
+        return LevelSelect.P容器.childs.OfType<S关卡>().Single(c => c._ID == id);
+    }
     public bool Shows(UIScene scene)
     {
         return Scene<SHome>().S场景.childs.Contains(scene);

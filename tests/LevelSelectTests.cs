@@ -5,22 +5,17 @@ using Xunit;
 
 public class LevelSelectTests
 {
-    static S关卡 Card(Host host, int id)
-    {
-        return host.LevelSelect.P容器.childs.OfType<S关卡>().Single(c => c._ID == id);
-    }
-
     [Fact]
     public void ClearedLevelsAreStarredAndCountedAndTheNextIsUnlockedInView()
     {
         using (var host = new Host(Enumerable.Range(1, 20).ToArray()))
         {
-            Assert.True(Card(host, 20).CB星星.Checked);
-            Assert.False(Card(host, 21).CB星星.Checked);
+            Assert.True(host.Card(20).CB星星.Checked);
+            Assert.False(host.Card(21).CB星星.Checked);
             Assert.Equal("20", host.LevelSelect.L总星数.Text);
-            Assert.False(Card(host, 21).TB看视频.Visible);
-            Assert.True(Card(host, 22).TB看视频.Visible);
-            Assert.True(Card(host, 21).ViewClip.Intersects(host.LevelSelect.P容器.ViewClip));
+            Assert.False(host.Card(21).TB看视频.Visible);
+            Assert.True(host.Card(22).TB看视频.Visible);
+            Assert.True(host.Card(21).ViewClip.Intersects(host.LevelSelect.P容器.ViewClip));
         }
     }
 
@@ -41,7 +36,7 @@ public class LevelSelectTests
     {
         using (var host = new Host())
         {
-            host.Click(Card(host, 2));
+            host.Click(host.Card(2));
             host.Frames(5);
             Assert.True(host.Shows(host.Game));
             Assert.Equal(2, host.Game._ID);

@@ -117,8 +117,7 @@ public class PlayTests
             var scene = host.Open(150);
             host.Click(scene.TB首页);
             Assert.True(host.Shows(host.LevelSelect));
-            var card = host.LevelSelect.P容器.childs.OfType<S关卡>().Single(c => c._ID == 150);
-            Assert.True(card.ViewClip.Intersects(host.LevelSelect.P容器.ViewClip));
+            Assert.True(host.Card(150).ViewClip.Intersects(host.LevelSelect.P容器.ViewClip));
         }
     }
 }
