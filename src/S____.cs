@@ -254,6 +254,7 @@ public class S开始游戏:UIScene
         {
             log = new OutGameLog();
             log._ID = _ID;
+            log._Time = Game.Time;
             isNew = true;
             SHome.GameDic.Add(_ID, log);
             SHome.GameList.Add(log);

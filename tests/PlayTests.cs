@@ -32,14 +32,17 @@ public class PlayTests
         using (var host = new Host())
         {
             Host.WriteStage(150, Host.OnlyMain());
-            host.Open(150);
+            var scene = host.Open(150);
             host.Win();
             Assert.Contains("游戏胜利", host.Log.ToString());
             Assert.True(host.DialogShown);
 
             SHome.GameList = null;
             host.Restart();
-            Assert.Equal(150, Assert.Single(SHome.GameList)._ID);
+            var log = Assert.Single(SHome.GameList);
+            Assert.Equal(150, log._ID);
+            Assert.True(log._Time > System.TimeSpan.Zero);
+            Assert.Equal(scene.Game.Time, log._Time);
             Assert.Equal("1", host.LevelSelect.L总星数.Text);
         }
     }
