@@ -50,20 +50,20 @@ class Game
 
     private VECTOR2 SetSelectedMove(VECTOR2 move)
     {
-        int _1, _2;
+        int x, y;
         VECTOR2 newMove;
         if (Selected.IsVerticle)
         {
             newMove.X = Selected.X * SIZE;
             if (move.Y >= 0)
             {
-                level.GetMobile(EMove.DOWN, Selected, out _1, out _2);
-                newMove.Y = _MATH.Min(Selected.Y * SIZE + move.Y, _2 * SIZE);
+                level.GetMobile(EMove.DOWN, Selected, out x, out y);
+                newMove.Y = _MATH.Min(Selected.Y * SIZE + move.Y, y * SIZE);
             }
             else
             {
-                level.GetMobile(EMove.UP, Selected, out _1, out _2);
-                newMove.Y = _MATH.Max(Selected.Y * SIZE + move.Y, _2 * SIZE);
+                level.GetMobile(EMove.UP, Selected, out x, out y);
+                newMove.Y = _MATH.Max(Selected.Y * SIZE + move.Y, y * SIZE);
             }
         }
         else
@@ -71,13 +71,13 @@ class Game
             newMove.Y = Selected.Y * SIZE;
             if (move.X >= 0)
             {
-                level.GetMobile(EMove.RIGHT, Selected, out _1, out _2);
-                newMove.X = _MATH.Min(Selected.X * SIZE + move.X, _1 * SIZE);
+                level.GetMobile(EMove.RIGHT, Selected, out x, out y);
+                newMove.X = _MATH.Min(Selected.X * SIZE + move.X, x * SIZE);
             }
             else
             {
-                level.GetMobile(EMove.LEFT, Selected, out _1, out _2);
-                newMove.X = _MATH.Max(Selected.X * SIZE + move.X, _1 * SIZE);
+                level.GetMobile(EMove.LEFT, Selected, out x, out y);
+                newMove.X = _MATH.Max(Selected.X * SIZE + move.X, x * SIZE);
             }
         }
         return newMove;

@@ -239,9 +239,9 @@ public class S选关 : EntryEngine.UI.UIScene
         P容器.Clear();
         S关卡 c;
         float Y坐标 = 20;
-        float XX坐标 = 20;
+        float 间距 = 20;
         float X坐标 = 20;
-        const float Jaana = 20;
+        const float 边距 = 20;
         int rr = 3;
         for (int i = 200 - 1; i >= 0; i--) //这里的x,y特地反过来，为了兼容minSTD垂直排列的算法
         {
@@ -256,7 +256,7 @@ public class S选关 : EntryEngine.UI.UIScene
             {
                 c = 关卡缓存[i];
             }
-            c.X = (rr * (c.Width + XX坐标)) + Jaana;
+            c.X = (rr * (c.Width + 间距)) + 边距;
             c.Y = Y坐标;
             c._ID = i + 1;
             c.L关卡.Text = c._ID.ToString();
@@ -271,12 +271,12 @@ public class S选关 : EntryEngine.UI.UIScene
                 c.TB看视频.Visible = false;
 
             P容器.Add(Entry.ShowDialogScene<S关卡>(c, EState.DEACTIVE)); //计算宽高等数据
-            X坐标 += c.Width + XX坐标;
+            X坐标 += c.Width + 间距;
             rr--;
             if (rr < 0)
             {
-                Y坐标 += c.Height + XX坐标;
-                X坐标 = Jaana;
+                Y坐标 += c.Height + 间距;
+                X坐标 = 边距;
                 rr = 3;
             }
         }

@@ -138,7 +138,7 @@ public class S开始游戏:UIScene
     }
     private void L经过时间_Clicked(UIElement sender, Entry e)
     {
-        Re();
+        清空步骤();
     }
     
     IEnumerable<ICoroutine> 提示过关(UIScene dialog)
@@ -213,7 +213,7 @@ public class S开始游戏:UIScene
 
         _LOG.Debug("关卡" + _ID);
 	}
-    private void Re()
+    private void 清空步骤()
     {
         OriginLevel.Steps.Clear();
         File.WriteAllBytes(StageFile, ByteWriter.Serialize(OriginLevel));
