@@ -180,7 +180,7 @@ public class S选关 : EntryEngine.UI.UIScene
     {
         Initialize();
         //所有过关的关卡都会被缓存
-        关卡缓存 = new S关卡[200];
+        关卡缓存 = new S关卡[SHome.NUM];
 
         SHome.扫光特效(SHome._扫光[1], TB随机挑战, 1f, 2f);
         CB音效.CheckedChanged += new DUpdate<Button>(CB音效_CheckedChanged);
@@ -215,7 +215,7 @@ public class S选关 : EntryEngine.UI.UIScene
         }
         else
         {
-            q = _RANDOM.Next(100, 200);
+            q = _RANDOM.Next(100, SHome.NUM);
         }
 
 
@@ -243,7 +243,7 @@ public class S选关 : EntryEngine.UI.UIScene
         float X坐标 = 20;
         const float 边距 = 20;
         int rr = 3;
-        for (int i = 200 - 1; i >= 0; i--) //这里的x,y特地反过来，为了兼容minSTD垂直排列的算法
+        for (int i = SHome.NUM - 1; i >= 0; i--) //这里的x,y特地反过来，为了兼容minSTD垂直排列的算法
         {
             if (关卡缓存[i] == null)
             {

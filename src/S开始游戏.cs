@@ -238,7 +238,7 @@ public class S开始游戏:UIScene
             }
         }
         var dialog = Entry.Instance.ShowDialogScene<S过关>(EState.SHOWSCENEFLASE);
-        dialog.TB下一关.Visible = _ID != 200;
+        dialog.TB下一关.Visible = _ID != SHome.NUM;
 
         bool isNew = false;
         OutGameLog log = null;
@@ -372,8 +372,8 @@ public class S开始游戏:UIScene
                 var p = e.INPUT.Pointer.Position - Game._棋盘位置;
                 if (p.X < 0 || p.Y < 0)
                     return;
-                int x = (int)(p.X / 137);
-                int y = (int)(p.Y / 137);
+                int x = (int)(p.X / Game.SIZE);
+                int y = (int)(p.Y / Game.SIZE);
 
                 if (x >= 6 || y >= 6)
                     return;
@@ -391,11 +391,11 @@ public class S开始游戏:UIScene
                 if (newBlock != null)
                 {
                     var p = e.INPUT.Pointer.ClickPosition - Game._棋盘位置;
-                    int x = (int)(p.X / 137);
-                    int y = (int)(p.Y / 137);
+                    int x = (int)(p.X / Game.SIZE);
+                    int y = (int)(p.Y / Game.SIZE);
                     p = e.INPUT.Pointer.Position - Game._棋盘位置;
-                    int dx = (int)(p.X / 137);
-                    int dy = (int)(p.Y / 137);
+                    int dx = (int)(p.X / Game.SIZE);
+                    int dy = (int)(p.Y / Game.SIZE);
 
                     // 垂直
                     if (dx == x)
