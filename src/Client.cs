@@ -203,7 +203,7 @@ public class SHome : UIScene
     public UIScene Show(ShowUI s)
     {
         S场景.Clear();
-        var _ss = (UIScene)null;
+        UIScene _ss = null;
         switch (s)
         {
             case ShowUI.S选关:

@@ -100,14 +100,8 @@ class Game
 
     IEnumerable<ICoroutine> Move(Block block)
     {
-        ICoroutine cor;
-        VECTOR2 toP;
-        toP = new VECTOR2(block.X * SIZE, block.Y * SIZE);
-        foreach (var item in MOBILE.UniformMoveByTime(block.Drag, toP, 0.1f))
-        {
-            cor = item;
-            yield return cor;
-        }
+        foreach (var item in MOBILE.UniformMoveByTime(block.Drag, new VECTOR2(block.X * SIZE, block.Y * SIZE), 0.1f))
+            yield return item;
         block.Drag = null;
         block.Action = null;
         if (block.IsMain && block.X >= 5)

@@ -183,8 +183,8 @@ public class S选关 : EntryEngine.UI.UIScene
         关卡缓存 = new S关卡[SHome.NUM];
 
         SHome.扫光特效(SHome._扫光[1], TB随机挑战, 1f, 2f);
-        CB音效.CheckedChanged += new DUpdate<Button>(CB音效_CheckedChanged);
-        TB随机挑战.Clicked += new DUpdate<UIElement>(TB随机挑战_Clicked);
+        CB音效.CheckedChanged += CB音效_CheckedChanged;
+        TB随机挑战.Clicked += TB随机挑战_Clicked;
         CB音效.EffectScale(SHome.Min);
         TB分享.EffectScale(SHome.Min);
         TB随机挑战.EffectScale(SHome.Min);
@@ -240,7 +240,6 @@ public class S选关 : EntryEngine.UI.UIScene
         S关卡 c;
         float Y坐标 = 20;
         float 间距 = 20;
-        float X坐标 = 20;
         const float 边距 = 20;
         int rr = 3;
         for (int i = SHome.NUM - 1; i >= 0; i--) //这里的x,y特地反过来，为了兼容minSTD垂直排列的算法
@@ -249,7 +248,7 @@ public class S选关 : EntryEngine.UI.UIScene
             {
                 c = new S关卡();
                 c.EffectScale(SHome.Min);
-                c.Tap += new DUpdate<UIElement>(s_Tap);
+                c.Tap += s_Tap;
                 关卡缓存[i] = c;
             }
             else
@@ -271,12 +270,10 @@ public class S选关 : EntryEngine.UI.UIScene
                 c.TB看视频.Visible = false;
 
             P容器.Add(Entry.ShowDialogScene<S关卡>(c, EState.DEACTIVE)); //计算宽高等数据
-            X坐标 += c.Width + 间距;
             rr--;
             if (rr < 0)
             {
                 Y坐标 += c.Height + 间距;
-                X坐标 = 边距;
                 rr = 3;
             }
         }

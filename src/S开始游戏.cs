@@ -30,59 +30,59 @@ public class S开始游戏:UIScene
 #region 引用变量
         // TextureBox
         TB提示.Name = "TB提示";
-        ((UIElement)TB提示).Clip = new RECT{ X = 613.6364F, Y = 1291.375F, Width = 0, Height = 0,  };
+        TB提示.Clip = new RECT{ X = 613.6364F, Y = 1291.375F, Width = 0, Height = 0,  };
         Add(TB提示);
         
         // TextureBox
         TB提示提示的提示.Name = "TB提示提示的提示";
-        ((UIElement)TB提示提示的提示).Clip = new RECT{ X = 378, Y = 1314.875F, Width = 0, Height = 0,  };
+        TB提示提示的提示.Clip = new RECT{ X = 378, Y = 1314.875F, Width = 0, Height = 0,  };
         Add(TB提示提示的提示);
         
         // TextureBox
         TB棋盘背景.Name = "TB棋盘背景";
-        ((UIElement)TB棋盘背景).Clip = new RECT{ X = 0, Y = 424, Width = 0, Height = 0,  };
+        TB棋盘背景.Clip = new RECT{ X = 0, Y = 424, Width = 0, Height = 0,  };
         Add(TB棋盘背景);
         
         // Label
         L关卡名.Name = "L关卡名";
-        ((UIElement)L关卡名).Clip = new RECT{ X = 72, Y = 369.7496F, Width = 0, Height = 0, };
-        ((UIElement)L关卡名).Pivot = EPivot.MiddleLeft;
-        ((Button)L关卡名).UIText = new UIText();
-        ((Button)L关卡名).UIText.Text = "关卡0";
-        ((Button)L关卡名).UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
-        ((Button)L关卡名).UIText.TextAlignment = EPivot.MiddleLeft;
-        ((Button)L关卡名).UIText.TextShader = null;
-        ((Button)L关卡名).UIText.Stroke = null;
-        ((Button)L关卡名).UIText.Padding.X = 0;
-        ((Button)L关卡名).UIText.Padding.Y = 0;
-        ((Button)L关卡名).UIText.FontSize = 38F;
-        ((Button)L关卡名).Text = "关卡0";
+        L关卡名.Clip = new RECT{ X = 72, Y = 369.7496F, Width = 0, Height = 0, };
+        L关卡名.Pivot = EPivot.MiddleLeft;
+        L关卡名.UIText = new UIText();
+        L关卡名.UIText.Text = "关卡0";
+        L关卡名.UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
+        L关卡名.UIText.TextAlignment = EPivot.MiddleLeft;
+        L关卡名.UIText.TextShader = null;
+        L关卡名.UIText.Stroke = null;
+        L关卡名.UIText.Padding.X = 0;
+        L关卡名.UIText.Padding.Y = 0;
+        L关卡名.UIText.FontSize = 38F;
+        L关卡名.Text = "关卡0";
         Add(L关卡名);
         
         // Label
         L经过时间.Name = "L经过时间";
-        ((UIElement)L经过时间).Clip = new RECT{ X = 839, Y = 363.2496F, Width = 0, Height = 0, };
-        ((UIElement)L经过时间).Pivot = EPivot.MiddleRight;
-        ((Button)L经过时间).UIText = new UIText();
-        ((Button)L经过时间).UIText.Text = "00:00:00";
-        ((Button)L经过时间).UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
-        ((Button)L经过时间).UIText.TextAlignment = EPivot.MiddleRight;
-        ((Button)L经过时间).UIText.TextShader = null;
-        ((Button)L经过时间).UIText.Stroke = null;
-        ((Button)L经过时间).UIText.Padding.X = 0;
-        ((Button)L经过时间).UIText.Padding.Y = 0;
-        ((Button)L经过时间).UIText.FontSize = 29.33333F;
-        ((Button)L经过时间).Text = "00:00:00";
+        L经过时间.Clip = new RECT{ X = 839, Y = 363.2496F, Width = 0, Height = 0, };
+        L经过时间.Pivot = EPivot.MiddleRight;
+        L经过时间.UIText = new UIText();
+        L经过时间.UIText.Text = "00:00:00";
+        L经过时间.UIText.FontColor = new COLOR{ B = 255, G = 255, R = 255, A = 255, };
+        L经过时间.UIText.TextAlignment = EPivot.MiddleRight;
+        L经过时间.UIText.TextShader = null;
+        L经过时间.UIText.Stroke = null;
+        L经过时间.UIText.Padding.X = 0;
+        L经过时间.UIText.Padding.Y = 0;
+        L经过时间.UIText.FontSize = 29.33333F;
+        L经过时间.Text = "00:00:00";
         Add(L经过时间);
         
         // TextureBox
         TB重置.Name = "TB重置";
-        ((UIElement)TB重置).Clip = new RECT{ X = 212, Y = 1303.375F, Width = 0, Height = 0,  };
+        TB重置.Clip = new RECT{ X = 212, Y = 1303.375F, Width = 0, Height = 0,  };
         Add(TB重置);
         
         // TextureBox
         TB首页.Name = "TB首页";
-        ((UIElement)TB首页).Clip = new RECT{ X = 54, Y = 1303.375F, Width = 124, Height = 124,  };
+        TB首页.Clip = new RECT{ X = 54, Y = 1303.375F, Width = 124, Height = 124,  };
         Add(TB首页);
         
 #endregion
@@ -103,8 +103,8 @@ public class S开始游戏:UIScene
         yield return LoadAsync(Content.LoadAsync<TEXTURE>("查看提示按钮.png" , __c => TB提示.Texture = __c));
         yield return LoadAsync(Content.LoadAsync<TEXTURE>("提示.png" , __c => TB提示提示的提示.Texture = __c));
         yield return LoadAsync(Content.LoadAsync<TEXTURE>("棋盘.png" , __c => TB棋盘背景.Texture = __c));
-        yield return LoadAsync(Content.LoadAsync<FONT>("关卡名称.tfont" , __c => ((Button)L关卡名).UIText.Font = __c));
-        yield return LoadAsync(Content.LoadAsync<FONT>("读秒数.tfont" , __c => ((Button)L经过时间).UIText.Font = __c));
+        yield return LoadAsync(Content.LoadAsync<FONT>("关卡名称.tfont" , __c => L关卡名.UIText.Font = __c));
+        yield return LoadAsync(Content.LoadAsync<FONT>("读秒数.tfont" , __c => L经过时间.UIText.Font = __c));
         yield return LoadAsync(Content.LoadAsync<TEXTURE>("重置按钮.png" , __c => TB重置.Texture = __c));
         yield return LoadAsync(Content.LoadAsync<TEXTURE>("首页按钮.png" , __c => TB首页.Texture = __c));
         
@@ -192,8 +192,8 @@ public class S开始游戏:UIScene
     {
         TB提示提示的提示.Visible = false;
 		Game = new Game();
-        Game._棋盘位置.X = ((UIElement)TB棋盘背景).X + 40;
-        Game._棋盘位置.Y = ((UIElement)TB棋盘背景).Y + 6;
+        Game._棋盘位置.X = TB棋盘背景.X + 40;
+        Game._棋盘位置.Y = TB棋盘背景.Y + 6;
 
         if (Entry.IPlatform.Platform == EPlatform.Win)
         {
